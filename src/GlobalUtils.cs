@@ -21,9 +21,11 @@ public static class GlobalUtils
 
     public static void WrappedLogger(string s)
     {
+        Debug.Log(s);
     }
 
     public static void WrappedLogFormat(string s, params object[] parameters)
     {
+        Debug.LogFormat(s, parameters);
     }
 }

@@ -112,7 +112,7 @@ namespace Assets.Scripts.Game
                 cloud.Word = word;
                 cloud.Level = this;
 
-                if (word.State == Word.WordState.STARTED)
+                if (word.State == Word.WordState.BEING_GUESSED)
                 {
                     // if we already have this word started then we must select it to continue
                     WordEntry.SelectWordCloud(cloud);

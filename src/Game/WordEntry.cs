@@ -1,4 +1,3 @@
-using Assets.Scripts.LevelGeneration;
 using UnityEngine;
 
 namespace Assets.Scripts.Game

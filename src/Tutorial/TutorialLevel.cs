@@ -102,9 +102,9 @@ namespace Assets.Scripts.Tutorial
                 wordCloudInstance.Word = word;
                 wordCloudInstance.Level = this;
 
-                // A word saved as SELECTED goes straight back into the speller. It is kept out of
+                // A word saved as BEING_GUESSED goes straight back into the speller. It is kept out of
                 // cloudInstances, so it never drifts and can't be picked at random.
-                if (word.State == Word.WordState.SELECTED)
+                if (word.State == Word.WordState.BEING_GUESSED)
                 {
                     WordEntry.SelectWordCloud(wordCloudInstance);
                 }
