@@ -76,8 +76,7 @@ namespace Tests
         {
             Reset(resources);
             Boot();
-            App.Instance.LoadScene("ThemeSelection");
-            Engine.Frame();
+            Open("ThemeSelection");
         }
 
         /// <summary>
@@ -87,9 +86,17 @@ namespace Tests
         {
             App.Instance.CurrentLevelSet = SaveLoadManager.LevelSets.First(s => s.Number == set);
             App.Instance.CurrentLevel = App.Instance.CurrentLevelSet.Levels.First(l => l.Number == level);
-            App.Instance.LoadScene("GameScene");
-            Frames(0.1f);
+            Open("GameScene");
             return Find<Level>();
+        }
+
+        /// <summary>
+        /// Opens a scene through App and runs its first frame.
+        /// </summary>
+        public static void Open(string scene)
+        {
+            App.Instance.LoadScene(scene);
+            Frames(3f / 60);
         }
 
         public static T Find<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
@@ -125,9 +132,19 @@ namespace Tests
         /// </summary>
         public static WordCloud DragCloudToEntry(string word = null)
         {
-            var cloud = UnityEngine.Object.FindObjectsOfType<WordCloud>().First(c => word == null || c.Word.Correct == word);
+            var cloud = Spread().First(c => word == null || c.Word.Correct == word);
             Drag(cloud.Body.position, Find<WordEntry>().transform.position);
             return cloud;
+        }
+
+        /// <summary>
+        /// Sets the clouds apart in a row, so that a touch finds one cloud only.
+        /// </summary>
+        public static WordCloud[] Spread()
+        {
+            var clouds = UnityEngine.Object.FindObjectsOfType<WordCloud>();
+            for (int i = 0; i < clouds.Length; i++) { clouds[i].Body.position = new Vector2(-3 + 2 * i, 1); }
+            return clouds;
         }
 
         /// <summary>
