@@ -17,7 +17,7 @@ namespace Tests
         /// <summary>
         /// Plays a level with all words but the last already solved, then spells the last.
         /// </summary>
-        static Level Win(int set, int level)
+        internal static Level Win(int set, int level)
         {
             var data = SaveLoadManager.LevelSets.First(s => s.Number == set).Levels.First(l => l.Number == level);
             data.Words.Take(data.Words.Count - 1).ToList().ForEach(w => w.State = Word.WordState.SOLVED);

@@ -70,6 +70,17 @@ namespace Tests
         }
 
         /// <summary>
+        /// Starts App again on the same saved data.
+        /// </summary>
+        public static void Relaunch(string resources = null)
+        {
+            var data = Application.persistentDataPath;
+            Reset(resources);
+            Application.persistentDataPath = data;
+            Boot();
+        }
+
+        /// <summary>
         /// A first play, then the tutorial is left for theme selection, as a returning player starts.
         /// </summary>
         public static void Start(string resources = null)

@@ -32,15 +32,6 @@ namespace Tests
             Assert.Equal("TUTORIAL", SaveLoadManager.TutorialLevelSet.Theme);
         }
 
-        static void Relaunch(string resources = null)
-        {
-            var data = Application.persistentDataPath;
-            Reset(resources);
-            Application.persistentDataPath = data;
-            SaveLoadManager.LevelSets.Clear();
-            Boot();
-        }
-
         /// <summary>
         /// A copy of the shipped level data, changed by the test, for the next launch.
         /// </summary>
