@@ -83,7 +83,7 @@ namespace UnityEngine
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, Space, Semicolon, Escape }
+    public enum KeyCode { None, Semicolon }
 
     public struct Touch
     {
