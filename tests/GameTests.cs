@@ -33,7 +33,7 @@ namespace Tests
         {
             Start();
             var level = Play(1, 1);
-            var clouds = Object.FindObjectsOfType<WordCloud>();
+            var clouds = Spread();
             Assert.Equal(3, clouds.Length);
             var x = clouds[0].Body.position.x;
             Frames(0.5f);
