@@ -155,6 +155,7 @@ namespace Tests
                 var s = rect.gameObject.AddComponent<WordStack>();
                 s.TilePrefab = TilePrefab("Tile", false);
                 s.TilePrefab.AddComponent<MeshRenderer>();
+                s.TilePrefab.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
                 s.NearlyLostColour = new Color(1, 0, 0);
                 return s;
             });
@@ -167,6 +168,7 @@ namespace Tests
             Assert.All(tiles, t => Assert.Equal(-4.5f, t.transform.position.y));
             Assert.Equal(default, tiles[0].GetComponent<MeshRenderer>().material.GetColor("_FirstColour"));
             Word("dog");
+            Assert.Equal(2, tiles[0].transform.localScale.x);
             Assert.Equal(stack.NearlyLostColour, tiles[0].GetComponent<MeshRenderer>().material.GetColor("_FirstColour"));
             Word("cow");
             Assert.False(stack.IsFull);

@@ -46,8 +46,10 @@ namespace Tests
             Assert.True(cloud == null);
             Assert.Equal("horse", Speller.CurrentWord.Correct);
             Assert.Equal(Word.WordState.BEING_GUESSED, Speller.CurrentWord.State);
+            Speller.WordSolvedPrefab = null;
             Spell();
             Engine.Frame();
+            Assert.True(Speller.IsEmpty);
             Assert.Equal(Word.WordState.SOLVED, level.LevelData.Words[2].State);
             Assert.Equal("2 LEFT", level.CompletionMeter.CountToWinText.text);
             SaveLoadManager.LoadLevelSets();
@@ -121,6 +123,7 @@ namespace Tests
             var word = Speller.CurrentWord.Correct;
             Frames(20);
             Assert.True(level.IsLevelFinished);
+            Assert.True(Speller.IsEmpty);
             Assert.False(level.Hud.activeSelf);
             var hud = level.GameFinishedHud;
             Assert.True(hud.gameObject.activeSelf);

@@ -117,11 +117,11 @@ namespace Assets.Scripts.Game
                 var tileCollider = tile.MainCollider.bounds;
                 // Centres the row on the collider: the first tile sits half a tile in from the
                 // row's left end.
-                var newPosition = new Vector2(boxCollider.bounds.center.x - totalWidth / 2 + tileDimension / 2 + tileDimension * i, 0);
+                var newPosition = new Vector2(boxCollider.bounds.center.x - transform.position.x - totalWidth / 2 + tileDimension / 2 + tileDimension * i, 0);
                 t.transform.localPosition = newPosition;
                 tile.transform.localPosition = Vector3.zero;
                 // Scales the tile so its collider matches tileDimension on both axes.
-                tile.transform.localScale = new Vector3(tileDimension / tileCollider.size.x, tileDimension / tileCollider.size.y, tile.transform.localScale.z);
+                tile.transform.localScale = new Vector3(tileDimension / tileCollider.size.x * tile.transform.localScale.x, tileDimension / tileCollider.size.y * tile.transform.localScale.y, tile.transform.localScale.z);
                 tile.Word = CurrentWord;
                 tile.Index = i;
                 tileInstances.Add(tile);
@@ -147,8 +147,8 @@ namespace Assets.Scripts.Game
         }
 
         /// <summary>
-        /// Throws every tile off with physics; on success also spawns the solved effect and clears
-        /// the row.
+        /// Throws every tile off with physics and clears the row; on success also spawns the solved
+        /// effect.
         /// </summary>
         public void Die(bool wasSuccessful)
         {
@@ -156,12 +156,15 @@ namespace Assets.Scripts.Game
             {
                 tile.IsLocked = true;
                 var tileObject = tile.gameObject;
+                // The holder goes at the end of the frame; the tile leaves it first and survives.
+                Destroy(tileObject.transform.parent.gameObject);
                 tileObject.transform.parent = null;
                 tileObject.AddComponent<DestroyAfterSeconds>();
                 Rigidbody2D tileRigidbody = tileObject.AddComponent<Rigidbody2D>();
                 tileRigidbody.gravityScale = 4;
                 tileRigidbody.AddForce(new Vector2(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(12f, 16f)), ForceMode2D.Impulse);
             }
+            IsEmpty = true;
 
             if (!wasSuccessful)
             {
@@ -186,7 +189,6 @@ namespace Assets.Scripts.Game
                 particlesToProgressBar.SetDestination(SuccessBar.GetCurrentRight());
             }
 
-            IsEmpty = true;
             lastSwapped = null;
             // Only children containing a Tile are destroyed, so other children stay.
             for (int i = 0; i < transform.childCount; i++)

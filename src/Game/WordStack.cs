@@ -79,7 +79,7 @@ namespace Assets.Scripts.Game
                     var tileCollider = tile.GetComponent<BoxCollider2D>().bounds;
                     var newPosition = new Vector2(-totalWidth / 2 + tileSize / 2 + tileSize * j, newPositionY);
                     tile.transform.position = newPosition;
-                    tile.transform.localScale = new Vector3(tileSize / tileCollider.size.x, tileSize / tileCollider.size.y, tile.transform.localScale.z);
+                    tile.transform.localScale = new Vector3(tileSize / tileCollider.size.x * tile.transform.localScale.x, tileSize / tileCollider.size.y * tile.transform.localScale.y, tile.transform.localScale.z);
                 }
             }
 
