@@ -37,9 +37,9 @@ namespace Assets.Scripts.Game
             rectTransform.GetWorldCorners(stackCorners);
 
             lineRenderer = GetComponent<LineRenderer>();
-            var width = Mathf.Abs(stackCorners[0].y - stackCorners[1].y);
+            var height = Mathf.Abs(stackCorners[0].y - stackCorners[1].y);
             // Row height is the rect's height split into ten, so at most ten rows fit in the rect.
-            tileSize = width / MAX_UNSOLVED_ALLOWED;
+            tileSize = height / MAX_UNSOLVED_ALLOWED;
             // The line marks the allowed limit; e.g. allowed 6 puts it six rows up from the
             // bottom.
             float newLineHeight = stackCorners[0].y + tileSize * allowedUnsolvedCount;
@@ -97,8 +97,8 @@ namespace Assets.Scripts.Game
                 {
                     foreach(var tile in wordStackSet.Tiles)
                     {
-                        var behaviourIn = tile.GetComponent<MeshRenderer>();
-                        behaviourIn.material.SetColor("_FirstColour", NearlyLostColour);
+                        var meshRenderer = tile.GetComponent<MeshRenderer>();
+                        meshRenderer.material.SetColor("_FirstColour", NearlyLostColour);
                     }
                 }
             }
