@@ -60,8 +60,7 @@ namespace Assets.Scripts.Game
             const int p = 16777619;
             int hash = unchecked((int)2166136261);
 
-            // Number is an int, so the null check never hits.
-            hash = (hash * p) ^ (ReferenceEquals(null, Number) ? 0 : Number.GetHashCode());
+            hash = (hash * p) ^ Number.GetHashCode();
 
             return hash;
         }

@@ -81,9 +81,9 @@ namespace Assets.Scripts.Game
             const int p = 16777619;
             int hash = unchecked((int)2166136261);
 
-            hash = (hash * p) ^ (ReferenceEquals(null, Number) ? 0 : Number.GetHashCode());
+            hash = (hash * p) ^ Number.GetHashCode();
             hash = (hash * p) ^ (ReferenceEquals(null, Theme) ? 0 : Theme.GetHashCode());
-            hash = (hash * p) ^ (ReferenceEquals(null, Language) ? 0 : Language.GetHashCode());
+            hash = (hash * p) ^ Language.GetHashCode();
 
             return hash;
         }
