@@ -248,9 +248,7 @@ namespace Assets.Scripts.Game
                                 if (distance < CLOSEST_SPAWN_TO_OTHER)
                                 {
                                     // we need to push this cloud away from the center
-                                    var xPos = other.Body.gameObject.transform.position.x;
-                                    var yPos = other.Body.gameObject.transform.position.y;
-                                    var center = new Vector2(xPos, yPos);
+                                    var center = new Vector2(other.Body.gameObject.transform.position.x, other.Body.gameObject.transform.position.y);
                                     // Places the cloud exactly 3 units from the other along their
                                     // joining line; a cloud 1 unit right of a neighbour moves to 3
                                     // units right.

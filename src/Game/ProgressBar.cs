@@ -60,10 +60,9 @@ namespace Assets.Scripts.Game
 
             // Width is size.x times progress, so progress is expected in the range 0 to 1.
             inner.sizeDelta = new Vector2(size.x * currentProgress, inner.rect.height);
-            var partTransform = BurstParticles.transform;
             var burstPosition = new Vector3(inner.rect.xMax, (inner.rect.yMax + inner.rect.yMin) / 2);
             GrowingParticles.transform.localPosition = burstPosition;
-            partTransform.localPosition = burstPosition;
+            BurstParticles.transform.localPosition = burstPosition;
 
             // The non-zero check keeps a target of zero from firing the burst.
             if (currentProgress >= desiredProgress && currentProgress != 0)
@@ -96,10 +95,9 @@ namespace Assets.Scripts.Game
         {
             currentProgress = desiredProgress = progress;
             inner.sizeDelta = new Vector2(size.x * currentProgress, inner.rect.height);
-            var partTransform = BurstParticles.transform;
             var burstPosition = new Vector3(inner.rect.xMax, (inner.rect.yMax + inner.rect.yMin) / 2);
             GrowingParticles.transform.localPosition = burstPosition;
-            partTransform.localPosition = burstPosition;
+            BurstParticles.transform.localPosition = burstPosition;
             BurstParticles.Stop();
             GrowingParticles.Stop();
         }

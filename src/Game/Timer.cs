@@ -30,8 +30,7 @@ namespace Assets.Scripts.Game
         private void Awake()
         {
             // Needs an object tagged "Level" carrying an ILevel component in the scene.
-            var levelGameObject = GameObject.FindWithTag("Level");
-            Level = levelGameObject.GetComponent<ILevel>();
+            Level = GameObject.FindWithTag("Level").GetComponent<ILevel>();
             text = GetComponent<TextMeshPro>();
         }
 

@@ -22,14 +22,12 @@ namespace Assets.Scripts.Game
 
         private IEnumerator DoExplosions()
         {
-            float timePassed = 0;
             float explosionCount = 0;
 
             // Starts as soon as the object wakes, so Delay counts from creation.
             yield return new WaitForSeconds(Delay);
             while (explosionCount < ExplosionCount)
             {
-                timePassed += Time.deltaTime;
                 yield return new WaitForSeconds(UnityEngine.Random.Range(MinTimeExplosion, MaxTimeExplosion));
                 // The integer Range overload excludes the maximum, so positions run from -8 to 7
                 // on each axis.

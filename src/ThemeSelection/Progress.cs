@@ -17,7 +17,7 @@ namespace Assets.Scripts.ThemeSelection
             
             // If no level sets are loaded, totalLevels is 0 and the result is not a number, so the
             // text would not be a percentage.
-            var progress = (float)totalWon / (float)totalLevels;
+            var progress = (float)totalWon / totalLevels;
 
             var perc = progress * 100f;
 

@@ -228,7 +228,7 @@ namespace Assets.Scripts.Tutorial
                                             other.Body.gameObject.transform.position.y
                                         );
 
-                                        var newPosition = otherPosition + selectVector.normalized * CLOSEST_SPAWN_TO_OTHER * 1f;
+                                        var newPosition = otherPosition + selectVector.normalized * CLOSEST_SPAWN_TO_OTHER;
 
                                         Selected.Body.MovePosition(newPosition);
                                     }
